@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections;
+
+public class ShapeShadowManager : MonoBehaviour {
+
+	public static GameInfo gameInfo;
+}
