@@ -1130,7 +1130,7 @@ public abstract class BaseGamePlay
 		
 		if(oneMoveShapeDestroy > 0){
 			// The share of the board cleared in one move, as a percent. For example, 8 tiles on a
-			// 5x5 board give 32%, which earns EXCELLENT.
+			// 5x5 board give 32%, which earns GOOD.
 			float perfect = (oneMoveShapeDestroy * 1f / gameInfo.boardLength) * 1f * 100;
 			string commentString = "none";
 			
