@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
-	public enum Style { Once, Loop, PingPong }
+	public enum Method { Linear, EaseIn }
+	public enum Style { Once }
 
 	public static UITweener current;
 
@@ -12,102 +12,50 @@ public abstract class UITweener : MonoBehaviour {
 	public Style style = Style.Once;
 	public float delay;
 	public float duration = 1f;
-	public bool ignoreTimeScale = true;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-	bool mStarted;
 	float mWaited;
 	float mFactor;
-	float mDirection = 1f;
-
-	public float tweenFactor {
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
 
 	public void AddOnFinished(EventDelegate del) {
 		EventDelegate.Add(onFinished, del);
 	}
 
-	public void AddOnFinished(EventDelegate.Callback callback) {
-		EventDelegate.Add(onFinished, callback);
-	}
-
 	public void ResetToBeginning() {
-		mStarted = false;
-		mFactor = mDirection < 0f ? 1f : 0f;
-		sample(mFactor, false);
+		mWaited = 0f;
+		mFactor = 0f;
+		sample(0f);
 	}
 
 	public void PlayForward() {
-		Play(true);
-	}
-
-	public void Play(bool forward) {
-		mDirection = forward ? 1f : -1f;
 		enabled = true;
 	}
 
 	void Update() {
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		if (!mStarted) {
-			mStarted = true;
-			mWaited = 0f;
-		}
+		// As NGUI's default, UI tweens ignore the time scale, so they run while the game is paused.
+		float delta = Time.unscaledDeltaTime;
 		if (mWaited < delay) {
 			mWaited += delta;
 			return;
 		}
-		mFactor += (duration > 0f ? delta / duration : 1f) * mDirection;
-		if (style == Style.Loop && mFactor > 1f) {
-			mFactor -= Mathf.Floor(mFactor);
-		} else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f)) {
-			mFactor = mFactor > 1f ? 2f - mFactor : -mFactor;
-			mDirection = -mDirection;
-		}
-		if (style == Style.Once && (mDirection > 0f ? mFactor >= 1f : mFactor <= 0f)) {
-			mFactor = Mathf.Clamp01(mFactor);
-			sample(mFactor, true);
+		mFactor = Mathf.Clamp01(mFactor + (duration > 0f ? delta / duration : 1f));
+		sample(mFactor);
+		if (mFactor >= 1f) {
+			// Like NGUI, a finished tween disables itself; enabling it again replays it from the start.
+			mWaited = 0f;
+			mFactor = 0f;
 			enabled = false;
 			current = this;
 			EventDelegate.Execute(onFinished);
 			current = null;
-		} else {
-			sample(mFactor, false);
 		}
 	}
 
-	void sample(float factor, bool isFinished) {
-		float value = factor;
-		switch (method) {
-			case Method.EaseIn:
-				value = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - factor));
-				break;
-			case Method.EaseOut:
-				value = Mathf.Sin(0.5f * Mathf.PI * factor);
-				break;
-			case Method.EaseInOut:
-				value = factor - Mathf.Sin(2f * Mathf.PI * factor) / (2f * Mathf.PI);
-				break;
-			case Method.BounceIn:
-				value = 1f - bounce(1f - factor);
-				break;
-			case Method.BounceOut:
-				value = bounce(factor);
-				break;
-		}
-		OnUpdate(value, isFinished);
+	void sample(float factor) {
+		OnUpdate(method == Method.EaseIn ? 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - factor)) : factor);
 	}
 
-	static float bounce(float x) {
-		if (x < 1f / 2.75f) return 7.5625f * x * x;
-		if (x < 2f / 2.75f) { x -= 1.5f / 2.75f; return 7.5625f * x * x + 0.75f; }
-		if (x < 2.5f / 2.75f) { x -= 2.25f / 2.75f; return 7.5625f * x * x + 0.9375f; }
-		x -= 2.625f / 2.75f;
-		return 7.5625f * x * x + 0.984375f;
-	}
-
-	abstract protected void OnUpdate(float factor, bool isFinished);
+	abstract protected void OnUpdate(float factor);
 }
 
 public class TweenAlpha : UITweener {
@@ -133,7 +81,7 @@ public class TweenAlpha : UITweener {
 		}
 	}
 
-	protected override void OnUpdate(float factor, bool isFinished) {
+	protected override void OnUpdate(float factor) {
 		value = from + (to - from) * factor;
 	}
 
@@ -146,9 +94,8 @@ public class TweenAlpha : UITweener {
 		comp.to = alpha;
 		comp.duration = duration;
 		comp.delay = 0f;
-		comp.style = Style.Once;
-		comp.PlayForward();
 		comp.ResetToBeginning();
+		comp.PlayForward();
 		return comp;
 	}
 }
@@ -157,7 +104,7 @@ public class TweenScale : UITweener {
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
 
-	protected override void OnUpdate(float factor, bool isFinished) {
+	protected override void OnUpdate(float factor) {
 		transform.localScale = from + (to - from) * factor;
 	}
 }
@@ -166,7 +113,7 @@ public class TweenColor : UITweener {
 	public Color from = Color.white;
 	public Color to = Color.white;
 
-	protected override void OnUpdate(float factor, bool isFinished) {
+	protected override void OnUpdate(float factor) {
 		GetComponent<UIWidget>().color = Color.Lerp(from, to, factor);
 	}
 }

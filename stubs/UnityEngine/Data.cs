@@ -51,12 +51,9 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return data.ContainsKey(key); }
 		public static void DeleteKey(string key) { data.Remove(key); Save(); }
-		public static void DeleteAll() { data.Clear(); Save(); }
 		public static int GetInt(string key, int defaultValue = 0) { string v; return data.TryGetValue(key, out v) && int.TryParse(v, out int i) ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { string v; return data.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { string v; return data.TryGetValue(key, out v) ? v : defaultValue; }
 		public static void SetInt(string key, int value) { data[key] = value.ToString(); Save(); }
-		public static void SetFloat(string key, float value) { data[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); Save(); }
 		public static void SetString(string key, string value) { data[key] = value; Save(); }
 		public static void Save() { File.WriteAllText(path, JsonSerializer.Serialize(data)); }
 	}
@@ -73,7 +70,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 
 	/// <summary>A device stand-in: no sound is made, it prints what it plays.</summary>

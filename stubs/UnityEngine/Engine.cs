@@ -299,7 +299,6 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static int frameCount { get; private set; }
 
 		internal static void advance()
 		{
@@ -308,13 +307,11 @@ namespace UnityEngine
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
 			realtimeSinceStartup += unscaledDeltaTime;
-			frameCount++;
 		}
 
 		internal static void reset()
 		{
 			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0;
-			frameCount = 0;
 			timeScale = 1f;
 		}
 	}

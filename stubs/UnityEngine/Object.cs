@@ -37,7 +37,6 @@ namespace UnityEngine
 			return Engine.clone((GameObject)original);
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static void Destroy(Object obj) { Engine.destroyLater(obj); }
 		public static void DestroyImmediate(Object obj) { Engine.destroyNow(obj); }
 
@@ -84,14 +83,6 @@ namespace UnityEngine
 				if (c is T) return (T)(object)c;
 			}
 			return default(T);
-		}
-
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components) {
-				if (type.IsInstanceOfType(c)) return c;
-			}
-			return null;
 		}
 
 		public T[] GetComponents<T>()
@@ -144,7 +135,6 @@ namespace UnityEngine
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
