@@ -178,11 +178,13 @@ public static class Scenes
 		GameOverController over = overObject.GetComponent<GameOverController>();
 		GameObject body = node("Components", overObject, typeof(UIPanel));
 		over.bodyPanel = body;
+		// The buttons slide in from the right to local x -210.
 		GameObject overButtons = node("Buttons", body);
-		button("MenuButton", overButtons, over, "onMenuClick", -200, -400);
-		button("RateButton", overButtons, over, "onRateClick", -70, -400);
-		button("LeaderboardButton", overButtons, over, "onLeaderBoardClick", 70, -400);
-		button("RestartButton", overButtons, over, "onRestartClick", 200, -400);
+		overButtons.transform.localPosition = new Vector3(530, 0);
+		button("MenuButton", overButtons, over, "onMenuClick", 10, -400);
+		button("RateButton", overButtons, over, "onRateClick", 140, -400);
+		button("LeaderboardButton", overButtons, over, "onLeaderBoardClick", 280, -400);
+		button("RestartButton", overButtons, over, "onRestartClick", 410, -400);
 		string[] points = { "BombLabel", "HurricanLabel", "MatchAllLabel", "MultiplierScore", "ShapeDestroyerScore", "ShapeDestoryedTitle", "BestMoveScore", "TimeScore", "FinalScoreUnit", "HighScoreUnit" };
 		for (int i = 0; i < points.Length; i++) label(points[i], body, "", typeof(PointManager)).transform.localPosition = new Vector3(0, 250 - 50 * i);
 		label("GameOverTitle", overObject, "GAME OVER", typeof(OtherShapeManager));
