@@ -255,6 +255,7 @@ public abstract class BaseGamePlay
 		if(gameInfo.itemUndo > 0){
 			gameInfo.prevStepBoards = (int[])gameInfo.boards.Clone();
 			gameInfo.prevCombo = gameInfo.combo;
+			gameInfo.prevScore = gameInfo.score;
 			
 			if(gameInfo.gameMode == GameManager.GameMode.CRUSH){
 				gameInfo.prevBackgroundTiles = (int[])gameInfo.backgroundTiles.Clone();

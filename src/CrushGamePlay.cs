@@ -30,6 +30,14 @@ public class CrushGamePlay : BaseGamePlay
 	}
 	#endregion
 
+	#region A level past the level data starts with none crushed too
+	public override void loadNextLevels ()
+	{
+		base.loadNextLevels ();
+		gameInfo.blockCrushedNumber = 0;
+	}
+	#endregion
+
 	#region Lower the blocks under emptied cells
 	protected override void updateShapesStatus (List<int> _activateArray, float delayTime = 0f)
 	{

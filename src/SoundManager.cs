@@ -21,9 +21,6 @@ public class SoundManager : MonoBehaviour {
 	AudioSource soundSource;
 	AudioSource musicSource;
 
-	// Both stay off until the scene applies the saved flags with ResumeSound/ResumeMusic.
-	bool isSoundOn = false;
-	bool isMusicOn = false;
 	int lastMusic = -1;
 	float musicVolume = 1f;
 
@@ -40,7 +37,7 @@ public class SoundManager : MonoBehaviour {
 		if (soundClips == null || index < 0 || index >= soundClips.Length) {
 			return;
 		}
-		playClip(soundClips[index], loop, volume);
+		playClip(soundClips[index], volume);
 	}
 
 	public void PlaySound(SOUND_TYPE type, bool loop) {
@@ -48,19 +45,12 @@ public class SoundManager : MonoBehaviour {
 		if (typeClips == null || index >= typeClips.Length) {
 			return;
 		}
-		playClip(typeClips[index], loop, 1f);
+		playClip(typeClips[index], 1f);
 	}
 
-	void playClip(AudioClip clip, bool loop, float volume) {
-		if (!isSoundOn || clip == null) {
-			return;
-		}
-		if (loop) {
-			soundSource.clip = clip;
-			soundSource.loop = true;
-			soundSource.volume = volume;
-			soundSource.Play();
-		} else {
+	// Sound and music follow the flags saved by SettingManager.
+	void playClip(AudioClip clip, float volume) {
+		if (clip != null && SettingManager.instance.getSound(false)) {
 			soundSource.PlayOneShot(clip, volume);
 		}
 	}
@@ -91,7 +81,7 @@ public class SoundManager : MonoBehaviour {
 	public void PlayMusic(int index, float volume) {
 		lastMusic = index;
 		musicVolume = volume;
-		if (!isMusicOn || musicClips == null || index < 0 || index >= musicClips.Length) {
+		if (!SettingManager.instance.getMusic(false) || musicClips == null || index < 0 || index >= musicClips.Length) {
 			return;
 		}
 		musicSource.clip = musicClips[index];
@@ -101,23 +91,19 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	public void StopMusic() {
-		isMusicOn = false;
 		musicSource.Stop();
 	}
 
 	public void ResumeMusic() {
-		isMusicOn = true;
 		if (!musicSource.isPlaying && lastMusic >= 0) {
 			PlayMusic(lastMusic, musicVolume);
 		}
 	}
 
 	public void StopSound() {
-		isSoundOn = false;
 		soundSource.Stop();
 	}
 
 	public void ResumeSound() {
-		isSoundOn = true;
 	}
 }

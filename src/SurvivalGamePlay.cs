@@ -20,6 +20,14 @@ public class SurvivalGamePlay : BaseGamePlay
 	}
 	#endregion
 
+	#region A level past the level data starts at half too
+	public override void loadNextLevels ()
+	{
+		base.loadNextLevels ();
+		gameInfo.currentProgress = 0.5f;
+	}
+	#endregion
+
 	#region Drain the bar each frame
 	public override void updateProcess ()
 	{

@@ -76,7 +76,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool mute;
 		public bool loop;
 		public float volume = 1f;
 		public bool isPlaying { get; private set; }
@@ -84,7 +83,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			isPlaying = true;
-			if (!mute && clip != null) Debug.Log("[audio] play " + clip.name + (loop ? " (loop)" : ""));
+			if (clip != null) Debug.Log("[audio] play " + clip.name + (loop ? " (loop)" : ""));
 		}
 
 		public void Stop()
@@ -95,7 +94,7 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
 		{
-			if (!mute && oneShot != null) Debug.Log("[audio] play " + oneShot.name);
+			if (oneShot != null) Debug.Log("[audio] play " + oneShot.name);
 		}
 	}
 
@@ -114,10 +113,5 @@ namespace UnityEngine
 	public class RequireComponent : Attribute
 	{
 		public RequireComponent(Type type) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute
-	{
 	}
 }

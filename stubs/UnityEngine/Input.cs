@@ -9,7 +9,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -104,8 +103,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public static class Physics
@@ -122,7 +119,6 @@ namespace UnityEngine
 					float halfHeight = Mathf.Abs(box.size.y * scale.y) / 2f;
 					if (Mathf.Abs(ray.origin.x - centre.x) <= halfWidth && Mathf.Abs(ray.origin.y - centre.y) <= halfHeight) {
 						hit.collider = box;
-						hit.point = new Vector3(ray.origin.x, ray.origin.y, centre.z);
 						return true;
 					}
 				}

@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine: objects, components, behaviours and the transform hierarchy.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -29,11 +28,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			if (original is Component) {
-				Component c = (Component)original;
-				GameObject copy = Engine.clone(c.gameObject);
-				return copy.components[c.gameObject.components.IndexOf(c)];
-			}
 			return Engine.clone((GameObject)original);
 		}
 
@@ -205,7 +199,7 @@ namespace UnityEngine
 		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.target == this && i.method == methodName); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
@@ -259,7 +253,5 @@ namespace UnityEngine
 			}
 			return current;
 		}
-
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 }

@@ -14,13 +14,15 @@ public class HomeTests : Play
 	}
 
 	[Fact]
-	public void StartShowsTheLogoThenTheButtonsOneByOneWithTheSavedMusic()
+	public void StartShowsTheLogoThenTheButtonsOneByOneWithTheSavedSoundAndMusic()
 	{
 		SettingManager.instance.setMusic(true);
+		SettingManager.instance.setSound(true);
 		run("wait 0.6");
 		Assert.NotNull(find<UISprite>("GameLogo"));
 		Assert.Null(find<UIButton>("PlayButton"));
 		Assert.Contains("play music0", said());
+		Assert.Contains("play sound0", said());
 		run("wait 0.6");
 		Assert.True(clickable("PlayButton"));
 		Assert.Null(find<UIButton>("TwitterIcon"));

@@ -44,6 +44,18 @@ public class ModeTests : Play
 		Assert.Equal(25, game.boardLength);
 	}
 
+	[Theory]
+	[InlineData(SURVIVAL)]
+	[InlineData(CRUSH)]
+	public void ALevelPastTheLevelDataStartsLikeTheLastOne(GameManager.GameMode mode)
+	{
+		play(mode, "1 1 1 2 0 0/3 3 3 2 0 0", i => { i.loadLevel(3); i.backgroundTiles = new int[36]; i.backgroundTiles[0] = 1; i.blockNumbers = 1; i.currentProgress = 1f; });
+		run("up", "wait 6");
+		Assert.Equal("LEVEL 4", text("ProgressText"));
+		Assert.Equal(mode == SURVIVAL ? 0.5f : 0f, mode == SURVIVAL ? game.currentProgress : game.blockCrushedNumber, 1);
+		Assert.Equal(mode == SURVIVAL ? 0 : 1, Utils.CountValid(game.backgroundTiles));
+	}
+
 	[Fact]
 	public void SurvivalFullBoardIsClearedAndAnEmptyBarEndsTheGameWithItsResults()
 	{

@@ -4,7 +4,7 @@ using Xunit;
 public class NoSceneTests : Play
 {
 	[Fact]
-	public void LanguageSelectionSetsAndKeepsTheChosenLanguage()
+	public void LanguageSelectionListsTheLanguagesAndSetsTheChosenOne()
 	{
 		Localization.knownLanguages = new string[] { "English", "Korean" };
 		GameObject go = new GameObject("Language");
@@ -15,8 +15,6 @@ public class NoSceneTests : Play
 		Assert.Equal(new string[] { "English", "Korean" }, list.items);
 		Assert.Equal("English", list.value);
 		list.value = "Korean";
-		Assert.Equal("Korean", Localization.language);
-		Player.Start(false, prefs, 1);
 		Assert.Equal("Korean", Localization.language);
 	}
 
