@@ -122,8 +122,7 @@ public class GameManager : MonoBehaviour {
 		Debug.Log(">>> OnApplicationQuit");
 		// Quitting saves only a game in progress, so a finished or not-yet-started game does not
 		// overwrite the stored save.
-		if (this.gameObject.activeSelf && gameStatus != GameStatus.ready && gameStatus != GameStatus.pause 
-			&& gameStatus != GameStatus.gameOver) {
+		if (this.gameObject.activeSelf && gameStatus != GameStatus.ready && gameStatus != GameStatus.gameOver) {
 			this.saveGame();
 		}
 	}
@@ -429,20 +428,20 @@ public class GameManager : MonoBehaviour {
 			if (gameStatus == GameStatus.moving) {
 				gameStatus = GameStatus.playing;
 			}
-		} else {
+		} else if (Time.timeScale > 0) {
 			if (gameStatus != GameStatus.gameOver && gameStatus != GameStatus.levelCompleted 
 				&& gameStatus != GameStatus.pause && gameStatus != GameStatus.noMoreMove) {
 				gameStatus = GameStatus.moving;
 			}
 			
 			if (!processList[0].isInvoked) {
-				// Real time is used, so queued delays keep counting even while Time.timeScale is
-				// 0.
-				startInvokeTime = Time.realtimeSinceStartup;
+				// Game time is used, so queued delays stop while Time.timeScale is 0, as the tweens
+				// they wait for do.
+				startInvokeTime = Time.time;
 				processList[0].isInvoked = true;
 			} else {
 			
-				if (Time.realtimeSinceStartup - startInvokeTime >= processList[0].invokeTime) {
+				if (Time.time - startInvokeTime >= processList[0].invokeTime) {
 					switch (processList[0].methodName) {
 						case "processMatch":
 							gamePlay.processMatch();
@@ -657,8 +656,7 @@ public class GameManager : MonoBehaviour {
 		if (canPause) {
 			this.prevGameStatus = gameStatus;
 			gameStatus = GameStatus.pause;
-			// Setting timeScale to 0 halts timed tweens and Invoke calls; the queue keeps running
-			// on real time, but the status check stops it from changing state.
+			// Setting timeScale to 0 halts timed tweens, Invoke calls and the queued steps.
 			Time.timeScale = 0;
 			
 			Utils.SetColliderStatus(this.gameObject.transform.FindChild("PauseSprite").gameObject, false);

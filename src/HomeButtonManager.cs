@@ -311,8 +311,11 @@ public class HomeButtonManager : MonoBehaviour {
 
     private static HomeButtonManager getInstance(string name)
     {
-        // Throws if no instance has ever woken, because the list is null until the first Awake and
-        // is reset to null when the last instance is destroyed.
+        // The list is null until the first Awake and is reset to null when the last instance is
+        // destroyed.
+        if (mainList == null) {
+            return null;
+        }
         foreach (HomeButtonManager instance in mainList) {
             if (instance.gameObject.name == name) {
                 return instance;

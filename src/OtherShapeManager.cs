@@ -60,6 +60,9 @@ public class OtherShapeManager : MonoBehaviour {
     }
 
     static OtherShapeManager getInstance(string name) {
+        if (mainList == null) {
+            return null;
+        }
         foreach (OtherShapeManager main_other in mainList) {
             if (main_other.gameObject.name == name) {
                 return main_other;
@@ -227,6 +230,7 @@ public class OtherShapeManager : MonoBehaviour {
     // For Highlight mark
 
     public void showHighlightText(string label, float delayTime = 0f, SpeedType speedType = SpeedType.normal) {
+        CancelInvoke("deactiveObject");
         Utils.SetText(gameObject, label);
 
         // The speed is stored in a field so the delayed call can read it.

@@ -119,6 +119,8 @@ public class TutorialManager : MonoBehaviour {
 	/// shown.
 	/// </summary>
 	private void clearData(){
+		CancelInvoke("showModeData");
+		closeButton.CancelInvoke("showCommbonButton");
 		title.text = string.Empty;
 		objective.text = string.Empty;
 		TutorialStepManager.hideAll();
